@@ -36,13 +36,13 @@ public class CatEventProcessor : MonoBehaviour
                 {
                     // Cross-fades only when the state is not already enabled, so the fade is not
                     // restarted every fixed step.
-                    if (World3D.instance.catModel.GetComponent<Animation>()[item.NewAnimationState].enabled == false)
+                    if (World3D.Instance.catModel.GetComponent<Animation>()[item.NewAnimationState].enabled == false)
                     {
-                        World3D.instance.catModel.GetComponent<Animation>()[item.NewAnimationState].speed = item.AnimationSpeed;
+                        World3D.Instance.catModel.GetComponent<Animation>()[item.NewAnimationState].speed = item.AnimationSpeed;
                         // Each clip layer plays on its own animation layer, so layers blend
                         // instead of replacing one another.
-                        World3D.instance.catModel.GetComponent<Animation>()[item.NewAnimationState].layer = j;
-                        World3D.instance.catModel.GetComponent<Animation>().CrossFade(item.NewAnimationState, 0.5f);
+                        World3D.Instance.catModel.GetComponent<Animation>()[item.NewAnimationState].layer = j;
+                        World3D.Instance.catModel.GetComponent<Animation>().CrossFade(item.NewAnimationState, 0.5f);
                     }
                     break;
                 }
@@ -52,7 +52,7 @@ public class CatEventProcessor : MonoBehaviour
         // While stopped, the idle animation is requested on every fixed step.
         if (CattVoiceCpuCodeLogicManager.instance.CurrentState == CattVoiceCpuCodeLogicManager.EState.Stop)
         {
-            World3D.instance.PlayDefaultAnimation();
+            World3D.Instance.PlayDefaultAnimation();
         }
     }
 }

@@ -104,7 +104,7 @@ public class MiniGameMenu : MonoBehaviour
                 RemoveBubbles();
                 if(SoundsManager.GetInstance().CurrentEventState != SoundsManager.Event.GameBubbleItemShowRoof)
                 {
-                    World3D.I.catModel.GetComponent<Animation>().CrossFade("showBubbleBottle");
+                    World3D.Instance.catModel.GetComponent<Animation>().CrossFade("showBubbleBottle");
                 }
                 lastSpawnBubbleTime = DateTime.Now;
                 isPause = false;
@@ -197,7 +197,7 @@ public class MiniGameMenu : MonoBehaviour
 
     void PlaySoundPopBubbleRandom()
     {
-        SoundManager.PlayEffect (effectAudios [RandomProvider.GetInstance ().Next (0, effectAudios.Count)]);
+        SoundManager.PlayEffectSound (effectAudios [RandomProvider.GetInstance ().Next (0, effectAudios.Count)]);
     }
     
     void PlaySoundPopItemRandom()
@@ -379,29 +379,29 @@ public class MiniGameMenu : MonoBehaviour
         else
         {
             GameData.isTouchScreen = false;
-            World3D.I.catModel.GetComponent<Animation>().CrossFade("pushBubble");
+            World3D.Instance.catModel.GetComponent<Animation>().CrossFade("pushBubble");
         }
     }
 
     void Action_OnFinishedSoundStartFishEye()
     {
         GameData.isTouchScreen = false;
-        World3D.I.bottle.GetComponent<Renderer>().enabled = false;
-        World3D.I.stick.GetComponent<Renderer>().enabled = false;
+        World3D.Instance.bottle.GetComponent<Renderer>().enabled = false;
+        World3D.Instance.stick.GetComponent<Renderer>().enabled = false;
     }
     
     void Action_OnFinishedSound01()
     {
         GameData.isTouchScreen = false;
-        World3D.I.bottle.GetComponent<Renderer>().enabled = false;
-        World3D.I.stick.GetComponent<Renderer>().enabled = false;
+        World3D.Instance.bottle.GetComponent<Renderer>().enabled = false;
+        World3D.Instance.stick.GetComponent<Renderer>().enabled = false;
     }
     
     void Action_ReturnHome()
     {
         GameData.isTouchScreen = false;
-        World3D.I.bottle.GetComponent<Renderer>().enabled = false;
-        World3D.I.stick.GetComponent<Renderer>().enabled = false;
+        World3D.Instance.bottle.GetComponent<Renderer>().enabled = false;
+        World3D.Instance.stick.GetComponent<Renderer>().enabled = false;
 
         SoundsManager.GetInstance().Play (SoundsManager.Event.GameBubbleReturnHome, string.Empty, true, null);
     }
@@ -409,20 +409,20 @@ public class MiniGameMenu : MonoBehaviour
     void Action_OnFinishedSoundReturnCat()
     {
         GameData.isTouchScreen = false;
-        World3D.I.catModel.GetComponent<Animation>().CrossFade("pushBubble");
+        World3D.Instance.catModel.GetComponent<Animation>().CrossFade("pushBubble");
     }
     
     void Action_OnFinishedSoundNextLevel()
     {
         GameData.isTouchScreen = false;
-        World3D.I.catModel.GetComponent<Animation>().CrossFade("pushBubble");
+        World3D.Instance.catModel.GetComponent<Animation>().CrossFade("pushBubble");
     }
 
     void Action_CardShow()
     {
         GameData.isTouchScreen = false;
-        World3D.I.bottle.GetComponent<Renderer>().enabled = false;
-        World3D.I.stick.GetComponent<Renderer>().enabled = false;
+        World3D.Instance.bottle.GetComponent<Renderer>().enabled = false;
+        World3D.Instance.stick.GetComponent<Renderer>().enabled = false;
 
         SoundsManager.GetInstance().Play (SoundsManager.Event.GameBubbleYouWin, string.Empty, true);
 
@@ -558,8 +558,8 @@ public class MiniGameMenu : MonoBehaviour
         bubbles.Add (go);
         var bubble = go.GetComponent<Bubble>();
         bubble.SetData(() => DestroyPopBubble(go));
-        go.transform.position = new Vector3 (World3D.I.bubbleSpawnPoint.transform.position.x, 
-                                               World3D.I.bubbleSpawnPoint.transform.position.y, 
+        go.transform.position = new Vector3 (World3D.Instance.bubbleSpawnPoint.transform.position.x, 
+                                               World3D.Instance.bubbleSpawnPoint.transform.position.y, 
                                                go.transform.position.z);
 
         var rndCoef = 5.0f;
@@ -581,7 +581,7 @@ public class MiniGameMenu : MonoBehaviour
         time_WindBarVert -= nextDelaySec;
         GameData.isCatMovingToBubble = lastSpawnBubbleTime.Subtract(DateTime.Now).TotalSeconds>3;
 
-        SpawnSplash(World3D.I.bubbleSpawnPoint.transform.position);
+        SpawnSplash(World3D.Instance.bubbleSpawnPoint.transform.position);
     }
 
     void SpawnItem()
@@ -610,7 +610,7 @@ public class MiniGameMenu : MonoBehaviour
     {
         if (GameData.isCatMovingHome == true)
         {
-            SpawnSplash(World3D.I.bubbleSpawnPoint.transform.position);
+            SpawnSplash(World3D.Instance.bubbleSpawnPoint.transform.position);
             GameData.isCatMovingHome = false;
         }
 
@@ -619,8 +619,8 @@ public class MiniGameMenu : MonoBehaviour
             return;
         }
         
-        var width = World3D.I.viewBounds.width / 2;
-        var height = World3D.I.viewBounds.height / 2;
+        var width = World3D.Instance.viewBounds.width / 2;
+        var height = World3D.Instance.viewBounds.height / 2;
         // Only the first off-screen bubble is handled each frame; the break is needed because the
         // list is changed inside the foreach.
         foreach (var item in bubbles)
@@ -671,8 +671,8 @@ public class MiniGameMenu : MonoBehaviour
             return;
         }
         
-        var width = World3D.I.viewBounds.width / 2;
-        var height = World3D.I.viewBounds.height / 2;
+        var width = World3D.Instance.viewBounds.width / 2;
+        var height = World3D.Instance.viewBounds.height / 2;
         // One removal per frame for the same foreach reason; items count as gone only below the
         // bottom edge, and leaving costs no attempt.
         foreach (var item in items)
@@ -756,7 +756,7 @@ public class MiniGameMenu : MonoBehaviour
         {
             return;
         }
-        SoundManager.GetInstance().soundSource.loop = afterClipIsLooped;
+        SoundManager.instance.soundSource.loop = afterClipIsLooped;
         SoundManager.PlaySound ((AudioClip)Resources.Load (clipName));
     }
 
@@ -789,6 +789,12 @@ public class MiniGameMenu : MonoBehaviour
     {
         // Record and best level are also saved when the menu closes mid-run.
         UpdateRecord ();
+        GameData.Save ();
+    }
+
+    void OnPress(bool isPressed)
+    {
+        GameData.isTouchScreen = isPressed;
     }
 
     void Action_SelectLevel(int difficult)
@@ -798,7 +804,7 @@ public class MiniGameMenu : MonoBehaviour
         // Set after StartGame, which delays the first spawn by a second and clears isGame; both
         // are overridden here.
         lastSpawnBubbleTime = DateTime.Now;
-        World3D.I.catModel.GetComponent<Animation>().CrossFade("showBubbleBottle");
+        World3D.Instance.catModel.GetComponent<Animation>().CrossFade("showBubbleBottle");
         isGame = true;
         UpdateButtonIcons ();
     }
