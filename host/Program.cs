@@ -9,7 +9,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Scene.Start(args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "save"));
+        Scene.Start(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "bubble-game"));
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -19,7 +19,9 @@ public static class Program
             switch (words[0])
             {
                 case "wait":
-                    Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    float seconds;
+                    done = words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
+                    if (done) Engine.Run(seconds);
                     break;
                 case "send":
                     done = words.Length > 2 && Scene.Send(words[1], words[2].Split(' ')[0], words[2].Contains(" ") ? words[2].Substring(words[2].IndexOf(' ') + 1) : null);

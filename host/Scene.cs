@@ -225,6 +225,8 @@ public static class Scene
     {
         var go = t.gameObject;
         var parts = new List<string> { indent + go.name + (go.activeSelf ? "" : " (inactive)") };
+        var at = t.localPosition;
+        if (at.x != 0 || at.y != 0 || at.z != 0) parts.Add("at " + at);
         var scale = t.localScale;
         if (scale.x != 1 || scale.y != 1 || scale.z != 1) parts.Add("scale " + scale);
         foreach (var c in go.GetComponents<Component>())

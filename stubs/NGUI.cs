@@ -112,17 +112,22 @@ public abstract class UITweener : MonoBehaviour
 
     public Style style = Style.Once;
     public float duration = 1;
+    public Vector3 from, to;
     float factor;
     readonly List<EventDelegate> onFinished = new List<EventDelegate>();
 
     public void AddOnFinished(EventDelegate.Callback callback) { onFinished.Add(new EventDelegate(callback)); }
 
-    protected abstract void Apply(float value);
+    protected abstract void Apply(Vector3 value);
 
-    protected static T Begin<T>(GameObject go, float duration) where T : UITweener, new()
+    void Apply(float value) { Apply(Vector3.Lerp(from, to, value)); }
+
+    protected static T Begin<T>(GameObject go, float duration, Vector3 from, Vector3 to) where T : UITweener, new()
     {
         var tween = go.GetComponent<T>() ?? go.AddComponent<T>();
         tween.duration = duration;
+        tween.from = from;
+        tween.to = to;
         tween.factor = 0;
         tween.style = Style.Once;
         tween.enabled = true;
@@ -151,31 +156,21 @@ public abstract class UITweener : MonoBehaviour
 
 public class TweenScale : UITweener
 {
-    public Vector3 from, to;
-
-    protected override void Apply(float value) { transform.localScale = Vector3.Lerp(from, to, value); }
+    protected override void Apply(Vector3 value) { transform.localScale = value; }
 
     public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
     {
-        var tween = Begin<TweenScale>(go, duration);
-        tween.from = go.transform.localScale;
-        tween.to = scale;
-        return tween;
+        return Begin<TweenScale>(go, duration, go.transform.localScale, scale);
     }
 }
 
 /// <summary>Rotates through Euler angles; Begin is only ever given the identity rotation.</summary>
 public class TweenRotation : UITweener
 {
-    public Vector3 from, to;
-
-    protected override void Apply(float value) { transform.localEulerAngles = Vector3.Lerp(from, to, value); }
+    protected override void Apply(Vector3 value) { transform.localEulerAngles = value; }
 
     public static TweenRotation Begin(GameObject go, float duration, Quaternion rotation)
     {
-        var tween = Begin<TweenRotation>(go, duration);
-        tween.from = go.transform.localEulerAngles;
-        tween.to = Vector3.zero;
-        return tween;
+        return Begin<TweenRotation>(go, duration, go.transform.localEulerAngles, Vector3.zero);
     }
 }
