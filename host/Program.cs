@@ -19,7 +19,7 @@ public static class Program
             switch (words[0])
             {
                 case "wait":
-                    float seconds;
+                    float seconds = 0;
                     done = words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
                     if (done) Engine.Run(seconds);
                     break;
