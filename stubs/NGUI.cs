@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour { }
@@ -64,7 +63,7 @@ public class EventDelegate
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
-        var method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        var method = Engine.FindMethod(target.GetType(), methodName);
         callback = () => method.Invoke(target, null);
     }
 
