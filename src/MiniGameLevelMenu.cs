@@ -43,10 +43,10 @@ public class MiniGameLevelMenu : MonoBehaviour
         labelDifficultyMiddle.text = string.Format(Localization.Get("bubbleGameDifficulLevelMiddle"), GameConsts.DifficultLevel_middle);
         // Middle unlocks once the saved best level reaches 5, hard at 10; simple is always
         // enabled.
-        btnDifficultyMiddle.isEnabled = bestGameLevel >= 5;
+        btnDifficultyMiddle.isEnabled = bestGameLevel >= GameConsts.DifficultLevel_middle;
 
         labelDifficultyHard.text = string.Format(Localization.Get("bubbleGameDifficulLevelHard"), GameConsts.DifficultLevel_hard);
-        btnDifficultyHard.isEnabled = bestGameLevel >= 10;
+        btnDifficultyHard.isEnabled = bestGameLevel >= GameConsts.DifficultLevel_hard;
     }
 
     public void OnBtnClickSelectSimple()
