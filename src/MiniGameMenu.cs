@@ -116,7 +116,7 @@ public class MiniGameMenu : MonoBehaviour
                 SoundManager.PauseBackgroundMusic();
                 if(SoundsManager.GetInstance().CurrentEventState != SoundsManager.Event.GameBubbleItemShowRoof)
                 {
-                    SoundsManager.GetInstance().Play (SoundsManager.Event.GameBubbleClickMainBtn, string.Empty, true, Action_OnFinishedSound01);
+                    SoundsManager.GetInstance().Play (SoundsManager.Event.GameBubbleClickMainBtn, string.Empty, true, Action_OnFinishedSoundPause);
                 }
             }
             GameData.isTouchScreen = false;
@@ -374,7 +374,7 @@ public class MiniGameMenu : MonoBehaviour
         HideRoof ();
         if(isPause)
         {
-            SoundsManager.GetInstance().Play (SoundsManager.Event.GameBubbleClickMainBtn, string.Empty, true, Action_OnFinishedSound01);
+            SoundsManager.GetInstance().Play (SoundsManager.Event.GameBubbleClickMainBtn, string.Empty, true, Action_OnFinishedSoundPause);
         }
         else
         {
@@ -390,7 +390,7 @@ public class MiniGameMenu : MonoBehaviour
         World3D.Instance.stick.GetComponent<Renderer>().enabled = false;
     }
     
-    void Action_OnFinishedSound01()
+    void Action_OnFinishedSoundPause()
     {
         GameData.isTouchScreen = false;
         World3D.Instance.bottle.GetComponent<Renderer>().enabled = false;
