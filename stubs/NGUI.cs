@@ -12,12 +12,10 @@ public class UIWidget : MonoBehaviour
 {
     public int width = 100;
     public int height = 100;
-    public Transform anchorTarget;
 
     /// <summary>Stretches the widget over the target with the given edge offsets.</summary>
     public void SetAnchor(GameObject target, int left, int bottom, int right, int top)
     {
-        anchorTarget = target.transform;
         var over = target.GetComponent<UIWidget>();
         if (over == null) return;
         width = over.width - left + right;
