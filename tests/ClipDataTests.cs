@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -8,19 +7,10 @@ using Xunit;
 
 public class ClipDataTests
 {
-    static ClipsStates ReadShipped()
-    {
-        IDeserializer deserializer = new XmlDeserializer(XmlDeserializer.CreateDefaultSettings(), null);
-        using (var reader = File.OpenText(Path.Combine(AppContext.BaseDirectory, "Resources", "CatClips.xml")))
-        {
-            return (ClipsStates)deserializer.Deserialize(reader, typeof(ClipsStates));
-        }
-    }
-
     [Fact]
     public void ShippedClipDataHoldsAnEntryForEveryEventWithLayersAndCues()
     {
-        var clips = ReadShipped();
+        var clips = SoundsManager.ClipsStates;
 
         Assert.Equal("Audio/Cat", clips.FolderPath);
         foreach (SoundsManager.Event e in Enum.GetValues(typeof(SoundsManager.Event)))
@@ -39,7 +29,7 @@ public class ClipDataTests
     [Fact]
     public void RandomEntriesAreDealtOnceEachBeforeAnyRepeats()
     {
-        var clips = ReadShipped();
+        var clips = SoundsManager.ClipsStates;
         int count = clips.Data.Count;
 
         for (int round = 0; round < 2; round++)
@@ -52,7 +42,7 @@ public class ClipDataTests
     [Fact]
     public void LookupsAndCueOrder()
     {
-        Assert.Null(ReadShipped().GetClipEntryById("NoSuchClip"));
+        Assert.Null(SoundsManager.ClipsStates.GetClipEntryById("NoSuchClip"));
 
         var empty = new ClipEntry("empty");
         var layer = empty.GetClipLayer(null);
